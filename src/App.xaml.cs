@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SetupObraVik
+{
+    public partial class App : Application
+    {
+    }
+}

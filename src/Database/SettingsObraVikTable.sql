@@ -1,0 +1,9 @@
+CREATE TABLE IF NOT EXISTS `SettingsObraVikTable` (
+  `id` INT NOT NULL PRIMARY KEY,
+  `port` INT NOT NULL,
+  `loginForSFTP` VARCHAR(255) NOT NULL,
+  `passwordForSFTP` VARCHAR(255) NOT NULL,
+  `companyName` VARCHAR(255) NOT NULL,
+  `mailTo` VARCHAR(255) NOT NULL,
+  `vk` VARCHAR(255) NOT NULL
+) DEFAULT CHARSET = utf8mb4;
