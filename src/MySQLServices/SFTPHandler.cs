@@ -127,7 +127,7 @@ namespace SetupObraVik.MySQLServices
                     #region PageSV
                     StaticVars.SetupPageMainTextBoxSV.Text += $"Скачан файл: {file.Name}" + "\n";
                     
-                    if ((ProgressBar + stepProgressBar) < 100)
+                    if (Math.Round(ProgressBar + stepProgressBar, 6) < 100)
                     {
                         StaticVars.SetupPageProgressBarSV.Value = ProgressBar += stepProgressBar;
                     }
