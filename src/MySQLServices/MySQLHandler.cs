@@ -18,20 +18,26 @@ namespace SetupObraVik.MySQLServices
 			MySQLConnectorVar.OpenConnection();
 			MySqlDataReaderVar = null;
 
-			MySqlDataReaderVar = MySqlCommandVar.ExecuteReader();
-			while (MySqlDataReaderVar.Read())
+			try
 			{
-				StaticVars.SFTPDataClassSV.port = Convert.ToInt32(MySqlDataReaderVar["port"]);
-				StaticVars.SFTPDataClassSV.userName = MySqlDataReaderVar["loginForSFTP"].ToString();
-				StaticVars.SFTPDataClassSV.password = MySqlDataReaderVar["passwordForSFTP"].ToString();
+				MySqlDataReaderVar = MySqlCommandVar.ExecuteReader();
+				while (MySqlDataReaderVar.Read())
+				{
+					StaticVars.SFTPDataClassSV.port = Convert.ToInt32(MySqlDataReaderVar["port"]);
+					StaticVars.SFTPDataClassSV.userName = MySqlDataReaderVar["loginForSFTP"].ToString();
+					StaticVars.SFTPDataClassSV.password = MySqlDataReaderVar["passwordForSFTP"].ToString();
 
-				StaticVars.MySQLDataClassSV.companyName = MySqlDataReaderVar["companyName"].ToString();
-				StaticVars.MySQLDataClassSV.mailTo = MySqlDataReaderVar["mailTo"].ToString();
-				StaticVars.MySQLDataClassSV.vk = MySqlDataReaderVar["vk"].ToString();
+					StaticVars.MySQLDataClassSV.companyName = MySqlDataReaderVar["companyName"].ToString();
+					StaticVars.MySQLDataClassSV.mailTo = MySqlDataReaderVar["mailTo"].ToString();
+					StaticVars.MySQLDataClassSV.vk = MySqlDataReaderVar["vk"].ToString();
 
-				StaticVars.SFTPDataClassSV.dataRecived = true;
+					StaticVars.SFTPDataClassSV.dataRecived = true;
+				}
 			}
-			MySQLConnectorVar.CloseConnection();
+			finally
+			{
+				MySQLConnectorVar.CloseConnection();
+			}
 		}
 	}
 }

@@ -18,6 +18,7 @@ namespace SetupObraVik.MySQLServices
             StaticVars.SFTPDataClassSV.userName, AuthenticationMethod);
 
         private double countFiles = 0;
+        private double downloadedFiles = 0;
         private double stepProgressBar = 0;
         private double ProgressBar = 0;
 
@@ -69,13 +70,13 @@ namespace SetupObraVik.MySQLServices
 
             stepProgressBar = 100 / countFiles;
 
-            DownloadDirectory(SFTPClient,
+            await DownloadDirectory(SFTPClient,
                 $@"{StaticVars.MySQLDataClassSV.obraVikPath}",
                 $@"{StaticVars.InstallLocationClassSV.installLocationPath}" + $@"\{StaticVars.installLocationName}");
 
             await Task.Run(() =>
             {
-                while (ProgressBar != 100)
+                while (downloadedFiles < countFiles)
                 {
                     Task.Delay(100).Wait();
                 }
@@ -86,6 +87,7 @@ namespace SetupObraVik.MySQLServices
         private void DisconnectOfServer()
         {
             SFTPClient.Disconnect();
+            SFTPClient.Dispose();
         }
 
         private void FindCountFiles(SftpClient client, string source)
@@ -100,14 +102,14 @@ namespace SetupObraVik.MySQLServices
 
                     continue;
                 }
-                if (file.Name != "." && file.Name != "..")
+                if (!file.IsSymbolicLink && file.Name != "." && file.Name != "..")
                 {
                     FindCountFiles(client, file.FullName);
                 }
             }
         }
 
-        private async void DownloadDirectory(SftpClient client, string source, string destination)
+        private async Task DownloadDirectory(SftpClient client, string source, string destination)
         {
             var files = client.ListDirectory(source, null);
 
@@ -127,7 +129,7 @@ namespace SetupObraVik.MySQLServices
                     #region PageSV
                     StaticVars.SetupPageMainTextBoxSV.Text += $"Скачан файл: {file.Name}" + "\n";
                     
-                    if (Math.Round(ProgressBar + stepProgressBar, 6) < 100)
+                    if (++downloadedFiles < countFiles)
                     {
                         StaticVars.SetupPageProgressBarSV.Value = ProgressBar += stepProgressBar;
                     }
@@ -150,7 +152,7 @@ namespace SetupObraVik.MySQLServices
                     if (file.Name != "." && file.Name != "..")
                     {
                         DirectoryInfo dir = Directory.CreateDirectory(Path.Combine(destination, file.Name));
-                        DownloadDirectory(client, file.FullName, dir.FullName);
+                        await DownloadDirectory(client, file.FullName, dir.FullName);
                         #region PageSV
                         StaticVars.SetupPageMainTextBoxSV.Text += $"Создан раздел: {dir.FullName}" + "\n";
                         StaticVars.SetupPageMainTextBoxSV.ScrollToEnd();

@@ -232,7 +232,7 @@ namespace SetupObraVik.Pages
         {
             // This scans the 32-bit view of the machine-wide Uninstall key. Only subkeys whose
             // name contains "ObraVik" and that have an InstallLocation value are queued.
-            foreach (string sub in Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall").GetSubKeyNames())
+            foreach (string sub in Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall")?.GetSubKeyNames() ?? new string[0])
                 if (sub.Contains("ObraVik"))
                     foreach (string value in Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\WOW6432Node\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\" + sub).GetValueNames())
                         if (value == "InstallLocation")
@@ -254,7 +254,7 @@ namespace SetupObraVik.Pages
                             });
                         }
 
-            foreach (string sub in Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall").GetSubKeyNames())
+            foreach (string sub in Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall")?.GetSubKeyNames() ?? new string[0])
                 if (sub.Contains("ObraVik"))
                     foreach (string value in Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Uninstall\\" + sub).GetValueNames())
                         if (value == "InstallLocation")
@@ -300,7 +300,7 @@ namespace SetupObraVik.Pages
 
             // Only top-level .lnk files are read here. Shortcuts inside a subfolder go only when
             // the whole "ObraVik" folder below is queued.
-            DirectoryInfo directory = new DirectoryInfo("C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming\\Microsoft\\Windows\\Start Menu\\Programs");
+            DirectoryInfo directory = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.Programs));
             foreach (FileInfo file in directory.GetFiles("*.lnk"))
             {
                 WshShell shell = new WshShell();
@@ -324,7 +324,7 @@ namespace SetupObraVik.Pages
             }
 
             // This is the all-users Start menu, scanned with the same rules as the per-user one.
-            directory = new DirectoryInfo("C:\\ProgramData\\Microsoft\\Windows\\Start Menu\\Programs");
+            directory = new DirectoryInfo(Environment.GetFolderPath(Environment.SpecialFolder.CommonPrograms));
             foreach (FileInfo file in directory.GetFiles("*.lnk"))
             {
                 WshShell shell = new WshShell();
@@ -350,9 +350,9 @@ namespace SetupObraVik.Pages
 
         private void CheckObraVikDirectoryTask()
         {
-            CheckObraVikDirectory("C:\\Users\\" + Environment.UserName + "\\AppData\\Roaming");
-            CheckObraVikDirectory("C:\\Program Files");
-            CheckObraVikDirectory("C:\\Program Files (x86)");
+            CheckObraVikDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData));
+            CheckObraVikDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFiles));
+            CheckObraVikDirectory(Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86));
         }
 
         private void CheckObraVikDirectory(string directoryPath)
