@@ -71,8 +71,8 @@ namespace SetupObraVik.MySQLServices
             stepProgressBar = 100 / countFiles;
 
             await DownloadDirectory(SFTPClient,
-                $@"{StaticVars.MySQLDataClassSV.obraVikPath}",
-                $@"{StaticVars.InstallLocationClassSV.installLocationPath}" + $@"\{StaticVars.installLocationName}");
+                StaticVars.MySQLDataClassSV.obraVikPath,
+                StaticVars.InstallLocationClassSV.installLocationPath + $@"\{StaticVars.installLocationName}");
 
             await Task.Run(() =>
             {
