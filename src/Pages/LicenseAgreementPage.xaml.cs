@@ -54,8 +54,8 @@ namespace SetupObraVik.Pages
                 });
             }
 
-            // This step must follow the one above because it reads licenseAgreementPath from
-            // SFTPDataClassSV.
+            // This step must follow the one above because SFTPHandler logs in with the port, login
+            // and password that it reads into SFTPDataClassSV.
             if (!StaticVars.LicenseAgreementClassSV.licenseAgreementRecived)
             {
                 HeadingTextBlock.Text = "Подключениие к FTP-серверу";
